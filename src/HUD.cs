@@ -43,7 +43,7 @@ public class HUD : MonoBehaviour
 	{
 		// Touch ID -1 is the left mouse button in NGUI. A click skips the titles only while they
 		// play on the main menu.
-		if(UICamera.currentTouchID == -1 && m_titles.isPlaying && GameManager.CurrentGameState == GameManager.GameState.MainMenu)
+		if(UICamera.currentTouchID == -1 && m_titles.isPlaying && GameManager.CurrentGameState == GameManager.GameState.Titles)
 			m_titles.JumpToTitleEnd();
 	}
 	
@@ -55,7 +55,7 @@ public class HUD : MonoBehaviour
 	// called on keyboard events
 	public void OnKey(KeyCode key)
 	{
-		if(m_titles.isPlaying && GameManager.CurrentGameState == GameManager.GameState.MainMenu)
+		if(m_titles.isPlaying && GameManager.CurrentGameState == GameManager.GameState.Titles)
 			m_titles.JumpToTitleEnd();
 	}
 	

@@ -80,7 +80,7 @@ public class TitlesManager : MonoBehaviour
 		origCameraRotation = Camera.main.transform.rotation;
 
 		//At the start of the game, play the proper sequences
-		if (GameManager.CurrentGameState == E_GameState.Titles) {
+		if (GameManager.CurrentGameState == GameManager.GameState.Titles) {
 			Init ();
 		} 
 		//after you die and the Titles level restarts
