@@ -165,5 +165,6 @@ public class HUDEndGamePanel : MonoBehaviour
 	
 	public void Hide()
 	{
+		NGUITools.SetActiveSelf(gameObject, false);
 	}
 }

@@ -57,7 +57,7 @@ public class Road : MonoBehaviour {
 	
        	RaycastHit hit;
 		int count = 0;
-		foreach (Vector3 v in splinePoints)
+		foreach (Vector3 v in splinePoints.ToArray())
 		{
 			// Only terrain within 50 units above or below the spline is found; other points keep
 			// their height.

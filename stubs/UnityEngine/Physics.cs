@@ -122,7 +122,9 @@ namespace UnityEngine
 	public static class LayerMask
 	{
 		/// <summary>Host side: the layer names of the project settings.</summary>
-		public static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", null, "Water" };
+		public static readonly string[] layers = new string[32];
+
+		static LayerMask() { new[] { "Default", "TransparentFX", "Ignore Raycast", null, "Water" }.CopyTo(layers, 0); }
 
 		public static int NameToLayer(string layerName) { return Array.IndexOf(layers, layerName); }
 	}
