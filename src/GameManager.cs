@@ -126,6 +126,12 @@ public class GameManager : MonoBehaviour {
 	
 	public float GetTerrainHeight(Vector3 position)
 	{		
+		RaycastHit hit;
+		// Straight down onto the terrain's collider; with no hit the height is 0.
+		if (terrain.collider.Raycast(new Ray(position + Vector3.up * 1000f, Vector3.down), out hit, 2000f))
+		{
+			return hit.point.y;
+		}
 		return 0f; 
 	}
 	
