@@ -35,7 +35,7 @@ namespace UnityEngine
 			m_slowTime = pushed ? 0 : m_slowTime;
 		}
 
-		internal void Rest(float dt) { m_slowTime = velocity.sqrMagnitude < 0.01f ? m_slowTime + dt : 0; }
+		internal void Rest(float dt) { m_slowTime = !isKinematic && velocity.sqrMagnitude < 0.01f ? m_slowTime + dt : 0; }
 	}
 
 	public abstract class Collider : Behaviour
