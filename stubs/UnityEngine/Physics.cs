@@ -106,14 +106,13 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public Vector3 point;
-		public Collider thisCollider, otherCollider;
+		public Collider otherCollider;
 	}
 
 	public class Collision
 	{
 		/// <summary>The relative velocity of the two bodies.</summary>
-		public Vector3 impactForceSum, relativeVelocity;
+		public Vector3 impactForceSum;
 		public ContactPoint[] contacts;
 		public Collider collider;
 		public GameObject gameObject { get { return collider.gameObject; } }
@@ -167,8 +166,8 @@ namespace UnityEngine
 					}
 					if (entered) {
 						Vector3 rel = (ra != null ? ra.velocity : Vector3.zero) - (rb != null ? rb.velocity : Vector3.zero);
-						a.gameObject.SendMessage("OnCollisionEnter", Hit(a, b, rel));
-						b.gameObject.SendMessage("OnCollisionEnter", Hit(b, a, rel));
+						a.gameObject.SendMessage("OnCollisionEnter", Hit(b, rel));
+						b.gameObject.SendMessage("OnCollisionEnter", Hit(a, rel));
 					}
 					if (ra != null && !ra.isKinematic && a != null && b != null)
 						PushOut(ra, a.bounds, b.bounds);
@@ -185,11 +184,11 @@ namespace UnityEngine
 				body.Rest(dt);
 		}
 
-		static Collision Hit(Collider self, Collider other, Vector3 relative)
+		static Collision Hit(Collider other, Vector3 relative)
 		{
 			return new Collision {
-				impactForceSum = relative, relativeVelocity = relative, collider = other,
-				contacts = new[] { new ContactPoint { point = self.bounds.center, thisCollider = self, otherCollider = other } }
+				impactForceSum = relative, collider = other,
+				contacts = new[] { new ContactPoint { otherCollider = other } }
 			};
 		}
 

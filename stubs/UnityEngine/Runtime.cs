@@ -27,12 +27,11 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
-		static bool s_held, s_down, s_up;
+		static bool s_down, s_up;
 		static float s_scroll;
 
 		public static Vector3 mousePosition { get; private set; }
 		public static bool GetKeyDown(KeyCode key) { return s_keysDown.Contains(key); }
-		public static bool GetMouseButton(int button) { return button == 0 && s_held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && s_up; }
 		public static float GetAxis(string axis) { return axis == "Mouse ScrollWheel" ? s_scroll : 0; }
@@ -40,8 +39,8 @@ namespace UnityEngine
 		/// <summary>Host side: the pointer in screen pixels, from the bottom left.</summary>
 		public static void SetMouse(float x, float y) { mousePosition = new Vector3(x, y, 0); }
 		/// <summary>Host side: the left button goes down or up for the next frame.</summary>
-		public static void Press() { s_held = s_down = true; }
-		public static void Release() { s_held = false; s_up = true; }
+		public static void Press() { s_down = true; }
+		public static void Release() { s_up = true; }
 		/// <summary>Host side: a key goes down for the next frame.</summary>
 		public static void PressKey(KeyCode key) { s_keysDown.Add(key); }
 		public static void Scroll(float delta) { s_scroll = delta; }
@@ -69,7 +68,6 @@ namespace UnityEngine
 		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
 		/// <summary>Pauses the editor; the player goes on.</summary>
 		public static void Break() { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 	}
