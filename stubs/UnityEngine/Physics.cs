@@ -164,15 +164,15 @@ namespace UnityEngine
 						b.gameObject.SendMessage(message, a);
 						continue;
 					}
+					Vector3 rel = (ra != null ? ra.velocity : Vector3.zero) - (rb != null ? rb.velocity : Vector3.zero);
+					if (ra != null && !ra.isKinematic)
+						PushOut(ra, a.bounds, b.bounds);
+					else
+						PushOut(rb, b.bounds, a.bounds);
 					if (entered) {
-						Vector3 rel = (ra != null ? ra.velocity : Vector3.zero) - (rb != null ? rb.velocity : Vector3.zero);
 						a.gameObject.SendMessage("OnCollisionEnter", Hit(b, rel));
 						b.gameObject.SendMessage("OnCollisionEnter", Hit(a, rel));
 					}
-					if (ra != null && !ra.isKinematic && a != null && b != null)
-						PushOut(ra, a.bounds, b.bounds);
-					else if (rb != null && !rb.isKinematic && a != null && b != null)
-						PushOut(rb, b.bounds, a.bounds);
 				}
 			foreach ((Collider a, Collider b) in s_touching)
 				if (!now.Contains((a, b)) && a != null && b != null && (a.isTrigger || b.isTrigger)) {
