@@ -17,6 +17,7 @@ public static class Player
 		if (seed.HasValue)
 			UnityEngine.Random.seed = seed.Value;
 		Screen.SetResolution(960, 600, false);
+		Input.SetMouse(Screen.width / 2, Screen.height / 2);
 		LayerMask.layers[Scene0.TerrainLayer] = "Terrain";
 		LayerMask.layers[Scene0.HeavyLayer] = "CollisionHeavy";
 		LayerMask.layers[Scene0.GuiLayer] = "GUI";

@@ -94,7 +94,7 @@ public static class Scene0
 		GameObject cowObject = Make("Cow", new Vector3(10, 0, 25));
 		Box(cowObject, new Vector3(0, 0.75f, 0), new Vector3(1, 1.5f, 2), true);
 		Visual(cowObject);
-		cowObject.AddComponent<Rigidbody>().drag = 1;
+		cowObject.AddComponent<Rigidbody>().drag = 0.1f;
 		CowMovement walk = cowObject.AddComponent<CowMovement>();
 		walk.idleTime = 2;
 		walk.idleTimeVariation = 1;
@@ -105,7 +105,7 @@ public static class Scene0
 		cowObject.AddComponent<AudioSource>();
 		Cow cow = cowObject.AddComponent<Cow>();
 		cow.m_mass = 1;
-		cow.m_drag = 1;
+		cow.m_drag = 0.1f;
 		cow.spaceHelmet = Make("SpaceHelmet", new Vector3(10, 1.5f, 25.5f), cowObject.transform);
 		cow.spaceHelmet.SetActive(false);
 		cow.mooSounds = new[] { Clip("moo") };
