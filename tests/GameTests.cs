@@ -182,6 +182,17 @@ public class GameTests
 			Assert.NotNull(GameObject.Find("Rubble(Clone)"));
 			Assert.True(tree != null);
 			Assert.Equal(200 + 200 + 1000, GameManager.Singleton.GetScore());
+			// A hard hit in the air smashes the one that breaks more easily.
+			Trailer trailer = Play.Get<Trailer>("Trailer");
+			Church church = Play.Get<Church>("Church");
+			church.smashedForce = 100;
+			trailer.Fling();
+			church.Fling();
+			church.transform.position = trailer.transform.position + Vector3.up * 4;
+			church.rigidbody.velocity = Vector3.down * 40;
+			play.Run("wait 0.1");
+			Assert.True(trailer == null);
+			Assert.True(church != null);
 		}
 	}
 
