@@ -10,9 +10,10 @@ public static class Player
 {
 	public const float FrameTime = 0.02f;
 
-	/// <summary>Project settings, then scene 0 as level 0.</summary>
+	/// <summary>Project settings (numbers written the invariant way), then scene 0 as level 0.</summary>
 	public static void Start(string prefsPath = "PlayerPrefs.txt", int? seed = null)
 	{
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		PlayerPrefs.path = prefsPath;
 		if (seed.HasValue)
 			UnityEngine.Random.seed = seed.Value;
@@ -95,7 +96,6 @@ public static class Player
 
 	static void Main()
 	{
-		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Start();
 		string line;
 		while ((line = Console.ReadLine()) != null)
