@@ -273,6 +273,18 @@ namespace UnityEngine
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 
+		/// <summary>The smallest box around the points (an empty box at the origin for none).</summary>
+		internal static Bounds Around(System.Collections.Generic.IEnumerable<Vector3> points)
+		{
+			Vector3 min = Vector3.one * float.MaxValue, max = -min;
+			foreach (Vector3 p in points)
+				for (int k = 0; k < 3; k++) {
+					min[k] = Math.Min(min[k], p[k]);
+					max[k] = Math.Max(max[k], p[k]);
+				}
+			return min.x > max.x ? new Bounds() : new Bounds((min + max) * 0.5f, max - min);
+		}
+
 		public bool Intersects(Bounds o)
 		{
 			return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;

@@ -49,15 +49,9 @@ namespace UnityEngine
 		{
 			get
 			{
-				Vector3 min = Vector3.one * float.MaxValue, max = -min, e = extents;
-				for (int i = 0; i < 8; i++) {
-					Vector3 p = transform.TransformPoint(center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z));
-					for (int k = 0; k < 3; k++) {
-						min[k] = Math.Min(min[k], p[k]);
-						max[k] = Math.Max(max[k], p[k]);
-					}
-				}
-				return new Bounds((min + max) * 0.5f, max - min);
+				Vector3 e = extents;
+				return Bounds.Around(Enumerable.Range(0, 8).Select(i =>
+					transform.TransformPoint(center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z))));
 			}
 		}
 

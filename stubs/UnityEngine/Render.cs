@@ -63,20 +63,7 @@ namespace UnityEngine
 			}
 		}
 
-		public void RecalculateBounds()
-		{
-			if (vertices.Length == 0) {
-				bounds = new Bounds();
-				return;
-			}
-			Vector3 min = vertices[0], max = vertices[0];
-			foreach (Vector3 v in vertices)
-				for (int k = 0; k < 3; k++) {
-					min[k] = Math.Min(min[k], v[k]);
-					max[k] = Math.Max(max[k], v[k]);
-				}
-			bounds = new Bounds((min + max) * 0.5f, max - min);
-		}
+		public void RecalculateBounds() { bounds = Bounds.Around(vertices); }
 
 		/// <summary>Each vertex gets the sum of its triangles' area-weighted normals, made unit length.</summary>
 		public void RecalculateNormals()
