@@ -130,7 +130,7 @@ namespace UnityEngine
 
 		static Collider[] Colliders()
 		{
-			return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToArray();
+			return Object.FindSceneObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).ToArray();
 		}
 
 		/// <summary>One fixed step: move the bodies, then tell each overlapping pair and part the solid ones.</summary>
