@@ -76,7 +76,10 @@ public static class Player
 		target.SendMessage(words[2], arg);
 	}
 
-	/// <summary>What the renderer would show: the fade, the scene's colours, then each active object.</summary>
+	/// <summary>
+	/// What the renderer would show: the fade, the scene's colours, then each active object with its
+	/// position, rotation, scale, renderer and label.
+	/// </summary>
 	static void Show()
 	{
 		GameObject fade = GameObject.Find("iTween Camera Fade");
@@ -88,7 +91,11 @@ public static class Player
 			+ " light " + (light != null ? light.color : Color.black) + " quality " + QualitySettings.GetQualityLevel());
 		foreach (Transform t in UnityEngine.Object.FindSceneObjectsOfType(typeof(Transform))) {
 			UILabel label = t.GetComponent<UILabel>();
-			Console.WriteLine("  " + t.name + " " + t.position + (label != null ? " \"" + label.text + "\"" : ""));
+			Renderer shown = t.renderer;
+			Console.WriteLine("  " + t.name + " " + t.position + " rot " + t.eulerAngles + " scale " + t.localScale.ToString("F2")
+				+ (shown != null ? " renderer " + (shown.enabled ? "on " : "off ") + shown.material.color + " ["
+					+ string.Join(" ", shown.material.shaderKeywords) + "] queue " + shown.material.renderQueue : "")
+				+ (label != null ? " \"" + label.text + "\"" : ""));
 		}
 		foreach (string drawn in GUILayout.drawn)
 			Console.WriteLine("  gui " + drawn.Replace("\n", " "));

@@ -21,6 +21,7 @@ public static class Scene0
 		Camera camera = cam.AddComponent<Camera>();
 		camera.fov = 40;
 		camera.backgroundColor = new Color(0.5f, 0.7f, 1f);
+		camera.cullingMask = ~(1 << GuiLayer);	// the GUI camera draws the GUI layer
 		CameraControl cameraControl = cam.AddComponent<CameraControl>();
 		CamFadeIn fadeIn = cam.AddComponent<CamFadeIn>();
 		fadeIn.time = 2;
@@ -65,14 +66,15 @@ public static class Scene0
 
 	static void BuildTown()
 	{
-		House house = Prop<House>("House", new Vector3(-20, 0, 20), new Vector3(8, 6, 8), 5);
+		// The big props score the most, so a round that hits them passes the 50,000 bonus.
+		House house = Scores(Prop<House>("House", new Vector3(-20, 0, 20), new Vector3(8, 6, 8), 5), 15000, 30000);
 		GameObject smoke = Make("Smoke", new Vector3(-18, 7, 20), house.transform);
 		Visual(smoke);
 		smoke.AddComponent<WispySmoke>();
 		house.smoke = smoke;
 		Split(house, "Foundation");
-		Split(Prop<Church>("Church", new Vector3(20, 0, 30), new Vector3(8, 12, 10), 8), "Tower");
-		Split(Prop<Trailer>("Trailer", new Vector3(30, 0, 5), new Vector3(4, 3, 8), 4), "Wheels");
+		Split(Scores(Prop<Church>("Church", new Vector3(20, 0, 30), new Vector3(8, 12, 10), 8), 25000, 50000), "Tower");
+		Split(Scores(Prop<Trailer>("Trailer", new Vector3(30, 0, 5), new Vector3(4, 3, 8), 4), 12000, 25000), "Wheels");
 		Split(Prop<TreeObject>("Tree", new Vector3(-30, 0, 0), new Vector3(2, 8, 2), 2), "Stump");
 
 		BaseObject mailbox = Prop<BaseObject>("Mailbox", new Vector3(5, 0, 10), new Vector3(1, 1.5f, 1), 1);
@@ -91,10 +93,12 @@ public static class Scene0
 		mover.m_speed = 8;
 		mover.trigCollider = Box(car.gameObject, new Vector3(0, 1, 4), new Vector3(3, 2, 4), true);
 
-		GameObject cowObject = Make("Cow", new Vector3(10, 0, 25));
-		Box(cowObject, new Vector3(0, 0.75f, 0), new Vector3(1, 1.5f, 2), true);
+		// The cow stands on the road facing the car, which comes to it within a second.
+		GameObject cowObject = Make("Cow", new Vector3(-28, 0, -11.6f));
+		cowObject.transform.rotation = Quaternion.Euler(0, 270, 0);
+		Box(cowObject, new Vector3(0, 0.75f, 0), new Vector3(1.5f, 1.5f, 1.5f), true);
 		Visual(cowObject);
-		cowObject.AddComponent<Rigidbody>().drag = 0.1f;
+		cowObject.AddComponent<Rigidbody>().drag = 0.3f;
 		CowMovement walk = cowObject.AddComponent<CowMovement>();
 		walk.idleTime = 2;
 		walk.idleTimeVariation = 1;
@@ -104,9 +108,9 @@ public static class Scene0
 		cowObject.AddComponent<Animation>();
 		cowObject.AddComponent<AudioSource>();
 		Cow cow = cowObject.AddComponent<Cow>();
-		cow.m_mass = 1;
-		cow.m_drag = 0.1f;
-		cow.spaceHelmet = Make("SpaceHelmet", new Vector3(10, 1.5f, 25.5f), cowObject.transform);
+		cow.m_mass = 0.2f;	// light enough for a tornado to throw it into space
+		cow.m_drag = 0.3f;
+		cow.spaceHelmet = Make("SpaceHelmet", new Vector3(-28.5f, 1.5f, -11.6f), cowObject.transform);
 		cow.spaceHelmet.SetActive(false);
 		cow.mooSounds = new[] { Clip("moo") };
 		cow.painSound = Clip("pain");
@@ -250,7 +254,7 @@ public static class Scene0
 		titles.m_adButt = Make("AdButton", new Vector3(0.8f, -0.8f, 0), null, GuiLayer);
 		titles.m_adButt.AddComponent<HUDAdvertButton>();
 		Pop(titles.m_adButt);
-		titles.m_companyLogo = Sprite("CompanyLogo", null).gameObject;
+		titles.m_companyLogo = Sprite("CompanyLogo", panel.transform).gameObject;
 
 		titles.badLightIntensity = 0.3f;
 		titles.badLightColor = new Color(0.4f, 0.4f, 0.5f);
@@ -296,6 +300,13 @@ public static class Scene0
 		T prop = go.AddComponent<T>();
 		prop.m_mass = mass;
 		prop.m_drag = 0.1f;
+		return prop;
+	}
+
+	static T Scores<T>(T prop, int flung, int smashed) where T : BaseObject
+	{
+		prop.flungScore = flung;
+		prop.smashedScore = smashed;
 		return prop;
 	}
 

@@ -64,6 +64,7 @@ public class GameTests
 			play.Run("wait 0.6");
 			Assert.Equal(GameManager.GameState.Playing, GameManager.CurrentGameState);
 			Assert.Null(GameObject.Find("TitlePanel"));
+			Assert.Null(GameObject.Find("CompanyLogo"));	// it leaves with the titles
 			Assert.NotNull(GameObject.Find("Score"));
 			Assert.NotNull(GameObject.Find("TornadoCount"));
 			Assert.NotNull(GameObject.Find("PlacementCursor(Clone)"));
@@ -96,15 +97,16 @@ public class GameTests
 		using (Play play = new Play()) {
 			play.StartPlaying();
 			GameManager game = GameManager.Singleton;
-			play.Drop(480, 300);
-			play.Drop(400, 300);
+			// On the empty field beyond the town, so no bonus tornado comes.
+			play.Drop(480, 454);
+			play.Drop(410, 454);
 			Assert.Equal(4, game.tornadoCount);
 			play.Run("wait 1");
-			play.Drop(400, 300);
+			play.Drop(410, 454);
 			Assert.Equal(3, game.tornadoCount);
 			game.tornadoCount = 0;
 			play.Run("wait 1.1");
-			play.Drop(480, 300);
+			play.Drop(480, 454);
 			Assert.Null(GameObject.Find("PlacementCursor(Clone)"));
 			Assert.Equal(2, Object.FindSceneObjectsOfType(typeof(TornadoLogic)).Length);
 		}
@@ -119,6 +121,7 @@ public class GameTests
 			game.tornadoCount = 1;
 			game.SpawnTornado(new Vector3(0, 0, -60), 180);
 			Transform tornado = GameObject.Find("Tornado(Clone)").transform;
+			Assert.Contains("sound: whistle 1", play.Output());
 			play.Run("wait 5");
 			Assert.InRange(Vector3.Distance(tornado.position, new Vector3(0, 0, -60)), 45, 50.5f);
 			Assert.Equal(0, tornado.position.y);
@@ -207,6 +210,9 @@ public class GameTests
 			Assert.Equal("0", score.text);
 			UILabel floating = Play.Get<UILabel>("FloatingText(Clone)");
 			Assert.Equal("49,990", floating.text);
+			// Over the house, as the GUI camera sees the HUD.
+			Assert.InRange(floating.transform.position.x, -0.5f, -0.4f);
+			Assert.InRange(floating.transform.position.y, 0, 0.1f);
 			play.Run("wait 0.2");
 			Assert.Equal("49,990", score.text);
 			Assert.NotNull(score.GetComponent<iTween>());

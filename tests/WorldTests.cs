@@ -27,50 +27,68 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void CowIdlesWalksTurnsAtAnObstacleAndMoos()
+	public void CowIdlesTurnsAtTheCarWalksAndMoos()
 	{
 		using (Play play = new Play()) {
 			Cow cow = Play.Get<Cow>("Cow");
-			play.Run("wait 0.9");
-			Assert.Equal(25, cow.transform.position.z);
+			play.Run("wait 0.6");
+			Assert.Equal(new Vector3(-28, 0, -11.6f), cow.transform.position);
+			Assert.Equal(270, cow.transform.eulerAngles.y, 2);
+			play.Run("wait 0.4");	// the car has come up to it: it turns, walking on the spot
+			Assert.InRange(cow.transform.eulerAngles.y, 271, 300);
+			Assert.True(cow.animation.IsPlaying("Walk"));
+			Assert.Equal(new Vector3(-28, 0, -11.6f), cow.transform.position);
+			play.Run("wait 1.6");
+			Assert.Equal(0, cow.transform.eulerAngles.y, 2);
 			bool walked = false, idled = false;
-			for (int i = 0; i < 62; i++) {
+			for (int i = 0; i < 60; i++) {
 				play.Run("wait 0.1");
-				walked |= cow.animation.IsPlaying("Walk");
+				walked |= cow.animation.IsPlaying("Walk") && cow.transform.position.z > -11.5f;
 				idled |= walked && cow.animation.IsPlaying("Idle");
 			}
-			Assert.True(walked && idled && cow.transform.position.z > 27);
-			cow.transform.position = new Vector3(10, 0, -3);	// facing the fence
-			play.Run("wait 7");
-			Assert.InRange(cow.transform.position.z, -1.3f, -0.9f);
-			Assert.Equal(90, cow.transform.eulerAngles.y, 2);
-			play.Run("wait 46");	// the first moo comes within 60 s
+			Assert.True(walked && idled);
+			Assert.Equal(-28, cow.transform.position.x, 2);	// straight on, away from the road
+			play.Run("wait 52");	// the first moo comes within 60 s
 			Assert.Contains("sound: moo 1", play.Output());
 		}
 	}
 
-	[Theory]
-	[InlineData(120, 5000)]
-	[InlineData(70, 1000)]
-	public void CowSmashGivesTheSpaceBonusOnlyAbove300AfterOver5SecondsAndRevives(float speed, int points)
+	[Fact]
+	public void ATornadoThrowsTheCowIntoSpaceAndItRevivesWhereItLands()
+	{
+		using (Play play = new Play()) {
+			play.StartPlaying();
+			Cow cow = Play.Get<Cow>("Cow");
+			GameManager.Singleton.SpawnTornado(cow.transform.position, 0);
+			play.Run("wait 10");
+			Assert.True(cow.transform.position.y > 300 && cow.spaceHelmet.activeSelf);
+			for (int i = 0; i < 300 && !cow.GetComponent<CowMovement>().enabled; i++)
+				play.Run("wait 0.1");
+			play.Run("wait 0.2");
+			UILabel[] texts = Play.Get<HUD>("HUD").m_floatTextManager.GetComponentsInChildren<UILabel>();
+			Assert.Contains(texts, t => t.text == "COWSTRANAUT!");
+			string output = play.Output();
+			Assert.Contains("sound: ching 5\n", output);	// 5000 points
+			Assert.Contains("sound: thud 2", output);
+			Assert.True(cow.rigidbody.isKinematic);
+			play.Run("wait 3");
+			Assert.Equal(Vector3.one, cow.transform.localScale);
+		}
+	}
+
+	[Fact]
+	public void ACowSmashedBelowSpaceScoresPlainly()
 	{
 		using (Play play = new Play()) {
 			play.StartPlaying();
 			Cow cow = Play.Get<Cow>("Cow");
 			int before = GameManager.Singleton.GetScore();
 			cow.Fling();
-			cow.rigidbody.velocity = Vector3.up * speed;
-			for (int i = 0; i < 300 && !cow.GetComponent<CowMovement>().enabled; i++)
-				play.Run("wait 0.1");
-			play.Run("wait 0.2");
-			Assert.Equal(cow.flungScore + points, GameManager.Singleton.GetScore() - before);
-			UILabel[] texts = Play.Get<HUD>("HUD").m_floatTextManager.GetComponentsInChildren<UILabel>();
-			Assert.Equal(points == 5000, texts.Any(t => t.text == "COWSTRANAUT!"));
-			Assert.Equal(points == 5000, cow.spaceHelmet.activeSelf);
-			Assert.Contains("sound: thud 2", play.Output());
-			Assert.True(cow.rigidbody.isKinematic);
-			play.Run("wait 3");
-			Assert.Equal(Vector3.one, cow.transform.localScale);
+			cow.rigidbody.velocity = Vector3.up * 70;	// about 250 high
+			play.Run("wait 15");
+			Assert.Equal(cow.flungScore + cow.smashedScore, GameManager.Singleton.GetScore() - before);
+			Assert.False(cow.spaceHelmet.activeSelf);
+			Assert.True(cow.GetComponent<CowMovement>().enabled);
 		}
 	}
 
@@ -117,23 +135,26 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void CarDrivesItsPathAndWaitsWhileSomethingIsInItsTrigger()
+	public void CarDrivesItsPathAndWaitsWithANodWhileTheCowIsInItsTrigger()
 	{
 		using (Play play = new Play()) {
 			Transform car = GameObject.Find("Car").transform;
-			play.Run("wait 1");
-			Vector3 driving = car.position;
-			Assert.InRange(Vector3.Distance(driving, new Vector3(-40, 0, -10)), 6, 9);
-			GameObject dog = new GameObject("Dog");
-			dog.AddComponent<BoxCollider>();
-			dog.AddComponent<Rigidbody>().isKinematic = true;
-			dog.transform.position = car.TransformPoint(new Vector3(0, 1, 4));	// in the trigger ahead of the car
-			play.Run("wait 1");
+			Collider trigger = car.GetComponent<MoveAlongPath>().trigCollider;
+			Collider cow = GameObject.Find("Cow").collider;
+			play.Run("wait 0.5");
+			Assert.InRange(Vector3.Distance(car.position, new Vector3(-40, 0, -10)), 3, 5);
+			bool nodded = false;
+			for (int i = 0; i < 20; i++) {
+				play.Run("wait 0.05");
+				nodded |= car.eulerAngles.x > 1 && car.eulerAngles.x < 10;
+			}
 			Vector3 stopped = car.position;
-			Assert.InRange(Vector3.Distance(stopped, driving), 0, 0.5f);
+			Assert.True(nodded && trigger.bounds.Intersects(cow.bounds));
 			play.Run("wait 1");
 			Assert.Equal(stopped, car.position);
-			dog.transform.position += Vector3.up * 50;
+			for (int i = 0; i < 100 && car.position == stopped; i++)
+				play.Run("wait 0.1");
+			Assert.False(trigger.bounds.Intersects(cow.bounds));	// on once the cow has left
 			play.Run("wait 1");
 			Assert.InRange(Vector3.Distance(car.position, stopped), 6, 9);
 			play.Output();

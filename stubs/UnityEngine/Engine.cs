@@ -115,7 +115,10 @@ namespace UnityEngine
 					Send(b, message, null);
 		}
 
-		/// <summary>Calls a message method, private ones too; an exception is logged, as Unity does.</summary>
+		/// <summary>
+		/// Calls a message method, private ones too; an exception, or an argument the method can't
+		/// take, is logged, as Unity does.
+		/// </summary>
 		internal static void Send(MonoBehaviour b, string message, object arg)
 		{
 			MethodInfo m = FindMethod(b.GetType(), message, arg != null);
@@ -123,6 +126,11 @@ namespace UnityEngine
 				return;
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = ps.Length == 0 ? null : new object[] { Convert(arg, ps[0].ParameterType) };
+			if (args != null && args[0] != null && !ps[0].ParameterType.IsInstanceOfType(args[0])) {
+				Debug.LogError("Failed to call function " + message + " of class " + b.GetType().Name
+					+ ": it takes a " + ps[0].ParameterType.Name + ", not a " + arg.GetType().Name);
+				return;
+			}
 			try {
 				m.Invoke(b, args);
 			} catch (TargetInvocationException e) {
@@ -146,8 +154,11 @@ namespace UnityEngine
 		{
 			if (arg == null || type.IsInstanceOfType(arg))
 				return arg ?? (type.IsValueType ? Activator.CreateInstance(type) : null);
-			if (arg is IConvertible && type.IsPrimitive)
-				return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
+			try {
+				if (arg is IConvertible && type.IsPrimitive)
+					return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
+			} catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException) {
+			}
 			return arg;
 		}
 
@@ -197,6 +208,10 @@ namespace UnityEngine
 					if (b.enabled && !b.destroyed)
 						Send(b, "OnEnable", null);
 				}
+			// An AudioSource with a clip plays when it wakes, as playOnAwake does.
+			foreach (AudioSource source in go.components.OfType<AudioSource>())
+				if (source.clip != null && source.enabled && go.activeInHierarchy)
+					source.Play();
 		}
 
 		internal static void Added(Component c)

@@ -72,7 +72,12 @@ namespace UnityEngine
 			tangent = Normalize(tangent - normal * Dot(tangent, normal));
 		}
 
-		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
+		public override string ToString() { return ToString("F1"); }
+
+		public string ToString(string format)
+		{
+			return "(" + x.ToString(format) + ", " + y.ToString(format) + ", " + z.ToString(format) + ")";
+		}
 	}
 
 	public struct Vector4
@@ -141,7 +146,7 @@ namespace UnityEngine
 			}
 		}
 
-		static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
+		static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a + 0f; }	// + 0 makes -0 plain 0
 
 		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 

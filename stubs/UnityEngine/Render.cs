@@ -144,7 +144,10 @@ namespace UnityEngine
 		public static float volume = 1;
 	}
 
-	/// <summary>Prints each sound that would be heard: with the listener up, the source not muted, the volume above 0.</summary>
+	/// <summary>
+	/// Prints each sound that would be heard: with the listener up, the source not muted, the volume
+	/// above 0. One with a clip plays when its object wakes (Engine.Wake), as playOnAwake does.
+	/// </summary>
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
