@@ -88,11 +88,13 @@ public class GraphicsUtility : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Makes a flat square of side size in the XZ plane, centred on the origin, facing up.
+	/// Makes a flat square of side size in the XZ plane, centred on position, turned by rotation, facing up.
 	/// </summary>
 	static public GameObject MakeQuad( float size, Material mat, Vector3 position, Quaternion rotation )
 	{
 		GameObject quad = new GameObject("Quad");
+		quad.transform.position = position;
+		quad.transform.rotation = rotation;
 		MeshRenderer renderer = quad.AddComponent<MeshRenderer>();
 		
 		Mesh m = new Mesh();

@@ -317,7 +317,7 @@ public class LineRendererII : MonoBehaviour {
 			up = Vector3.up;
 			break;
 		case UpType.WorldForward:
-			up = Vector3.right;
+			up = Vector3.forward;
 			break;
 		case UpType.FaceCamera:
 			up = Vector3.Normalize(transform.position - Camera.main.transform.position);
@@ -346,9 +346,8 @@ public class LineRendererII : MonoBehaviour {
 				{
 					p1 = CalcVec(m_positions[m_pointCount-1], m_positions[i]);
 					p2 = CalcVec(m_positions[i+1], m_positions[i]);
-					// Closed ends join the direction toward the wrapped neighbour with the one
-					// toward the next point.
-					miter = p2.normalized + p1.normalized;
+					// Closed ends take the side of travel, as the middle points do.
+					miter = Vector3.Cross(p1, up) - Vector3.Cross(p2, up);
 				}
 				else
 				{
@@ -366,7 +365,7 @@ public class LineRendererII : MonoBehaviour {
 				{
 					p1 = CalcVec(m_positions[i-1], m_positions[i]);
 					p2 = CalcVec(m_positions[0], m_positions[i]);
-					miter = p2.normalized + p1.normalized;
+					miter = Vector3.Cross(p1, up) - Vector3.Cross(p2, up);
 				}
 				else
 				{

@@ -261,17 +261,40 @@ public class WorldTests
 	}
 
 	[Theory]
+	[InlineData(LineRendererII.UpType.WorldUp, 0, 0, -1)]
+	[InlineData(LineRendererII.UpType.WorldForward, 0, 1, 0)]
+	public void LineRendererSpreadsItsWidthAcrossItsUp(LineRendererII.UpType up, float x, float y, float z)
+	{
+		using (new Play()) {
+			LineRendererII line = new GameObject("Line").AddComponent<LineRendererII>();
+			line.SetUpType(up);
+			line.SetClosed(false);
+			// Beyond the terrain, so the strip is not laid onto the ground.
+			line.SetPositions(0, new[] { new Vector3(0, 5, 1500), new Vector3(10, 5, 1500), new Vector3(20, 5, 1500) });
+			line.SetWidth(2, 2);
+			Vector3[] vertices = line.GetComponent<MeshFilter>().mesh.vertices;
+			Assert.Equal(new Vector3(10, 5, 1500) + new Vector3(x, y, z), vertices[2]);
+			Assert.Equal(new Vector3(10, 5, 1500) - new Vector3(x, y, z), vertices[3]);
+		}
+	}
+
+	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
 	public void LineRendererClosesTheStripOnlyWhenClosed(bool closed)
 	{
 		using (new Play()) {
 			LineRendererII line = new GameObject("Line").AddComponent<LineRendererII>();
-			line.SetPositions(0, new[] { new Vector3(0, 0, 0), new Vector3(10, 0, 0), new Vector3(10, 0, 10), new Vector3(0, 0, 10) });
 			line.SetClosed(closed);
-			int[] triangles = line.GetComponent<MeshFilter>().mesh.triangles;
-			Assert.Equal(closed ? 24 : 18, triangles.Length);
-			Assert.Equal(closed, triangles.Skip(18).SequenceEqual(new[] { 6, 1, 0, 7, 1, 6 }));
+			// Counter-clockwise seen from above.
+			line.SetPositions(0, new[] { new Vector3(0, 0, 0), new Vector3(10, 0, 0), new Vector3(10, 0, 10), new Vector3(0, 0, 10) });
+			Mesh mesh = line.GetComponent<MeshFilter>().mesh;
+			Assert.Equal(closed ? 24 : 18, mesh.triangles.Length);
+			Assert.Equal(closed, mesh.triangles.Skip(18).SequenceEqual(new[] { 6, 1, 0, 7, 1, 6 }));
+			// Each point's first vertex lies outside the square and its second inside, the ends too, so no quad crosses over.
+			System.Func<Vector3, bool> outside = v => v.x < 0 || v.x > 10 || v.z < 0 || v.z > 10;
+			for (int i = 0; i < 4; i++)
+				Assert.True(outside(mesh.vertices[2 * i]) && !outside(mesh.vertices[2 * i + 1]));
 		}
 	}
 
@@ -331,7 +354,10 @@ public class WorldTests
 	public void GraphicsUtilityMakesQuadsTangentsGradientsHeadingsAndGroundPoints()
 	{
 		using (new Play()) {
-			Mesh quad = GraphicsUtility.MakeQuad(4, new Material(), Vector3.zero, Quaternion.identity).GetComponent<MeshFilter>().mesh;
+			GameObject made = GraphicsUtility.MakeQuad(4, new Material(), new Vector3(5, 1, 5), Quaternion.Euler(0, 45, 0));
+			Assert.Equal(new Vector3(5, 1, 5), made.transform.position);
+			Assert.Equal(45, made.transform.eulerAngles.y, 3);
+			Mesh quad = made.GetComponent<MeshFilter>().mesh;
 			Assert.Equal(new Vector3(2, 0, 2), quad.vertices[3]);
 			quad.RecalculateNormals();
 			Assert.All(quad.normals, n => Assert.Equal(Vector3.up, n));
