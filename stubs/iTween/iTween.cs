@@ -3,6 +3,7 @@
 // ends. Hash keys are read without regard to case; ease and loop types come as enums or strings.
 using UnityEngine;
 using System.Collections;
+using System.Linq;
 
 public class iTween : MonoBehaviour
 {
@@ -11,7 +12,6 @@ public class iTween : MonoBehaviour
 
 	enum Kind { Path, MoveBy, Scale, Rotate, Color, Value, PunchScale, PunchRotation, Fade }
 
-	static readonly System.Collections.Generic.List<iTween> s_all = new System.Collections.Generic.List<iTween>();
 	static GameObject s_fade;
 
 	Kind kind;
@@ -291,7 +291,6 @@ public class iTween : MonoBehaviour
 	void End()
 	{
 		done = true;
-		s_all.Remove(this);
 		Destroy(this);
 	}
 
@@ -342,7 +341,6 @@ public class iTween : MonoBehaviour
 		tw.loop = E(Arg(args, "looptype"), LoopType.none);
 		tw.onComplete = Arg(args, "oncomplete") as string;
 		tw.completeTarget = Arg(args, "oncompletetarget") as GameObject ?? go;
-		s_all.Add(tw);
 		return tw;
 	}
 
@@ -351,11 +349,8 @@ public class iTween : MonoBehaviour
 		return System.Array.Find(Of(go), t => t.kind == kind && t.onUpdate == upd);
 	}
 
-	static iTween[] Of(GameObject go)
-	{
-		s_all.RemoveAll(t => t == null);
-		return s_all.FindAll(t => t.gameObject == go).ToArray();
-	}
+	/// <summary>The object's running tweens: an ended one waits for the end of the frame to be destroyed.</summary>
+	static iTween[] Of(GameObject go) { return go.components.OfType<iTween>().Where(t => t != null && !t.done).ToArray(); }
 
 	static object Arg(Hashtable args, string key)
 	{
