@@ -153,6 +153,7 @@ public class BaseObject : MonoBehaviour, ITwisterVunerable
 			StatsManager.ObjectFlung (this);
 			inAir = true;
 			airTime = 0;
+			heightReached = 0;
 			StartCoroutine (CheckHeight ());
 			StatsManager.ObjectRebound (this, reboundTimes++);
 		}

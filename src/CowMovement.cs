@@ -79,13 +79,10 @@ public class CowMovement : MonoBehaviour
 	/// </summary>
 	IEnumerator Turn (float angle)
 	{
-		// Yaw is read before the rotating check, so it is stored even when a turn already in
-		// progress makes this call exit.
-		curAngle = transform.eulerAngles.y;
-
 		if (rotating) {
 			yield break;
 		}
+		curAngle = transform.eulerAngles.y;
 		if (isIdle) {
 				animation.CrossFade("Walk", 0.2f);
 		}

@@ -21,10 +21,12 @@ public class HUD : MonoBehaviour
 	// members
 	TitlesManager m_titles;
 	bool m_mousePressed = false;
+	Vector3 m_bonusScale;
 	
 	// Use this for initialization
 	public void Start ()
 	{
+		m_bonusScale = m_bonusText.transform.localScale;
 		HideGameHUD();
 		m_endGamePanel.Hide();
 		
@@ -165,13 +167,14 @@ public class HUD : MonoBehaviour
 	
 	public void BonusText(string text, Color col, float size = 1) 
 	{
+		StopAllCoroutines();
 		StartCoroutine( SpawnCentralText(text, col, size));
 	}
 	
 	public IEnumerator SpawnCentralText(string text, Color col, float size = 1) 
 	{
 		// animate in bonus text
-		Vector3 scale = m_bonusText.transform.localScale;
+		Vector3 scale = m_bonusScale;
 		m_bonusText.transform.localScale = Vector3.zero;
 		m_bonusText.text = text;
 		m_bonusText.color = col;

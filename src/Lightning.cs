@@ -35,7 +35,7 @@ public class Lightning : MonoBehaviour {
 	public void OnDisable()
 	{
 		if (CamFade)
-			CamFade.SetActive(false);
+			Destroy (CamFade);
 	}
 
 	public void OnDestroy()

@@ -187,10 +187,11 @@ public class LineRendererII : MonoBehaviour {
 
 	public void SetColors(int startIndex, Color[] newColors)
 	{
-		// Inserts rather than overwrites, so the list grows beyond m_pointCount.
-		if (startIndex + newColors.Length < m_pointCount)
+		if (startIndex + newColors.Length <= m_pointCount)
 		{
+			m_colors.RemoveRange(startIndex, newColors.Length);
 			m_colors.InsertRange(startIndex, newColors);
+			UpdateColors(m_mesh);
 		}
 		else
 		{

@@ -8,6 +8,7 @@ public class MoveAlongPath : MonoBehaviour {
 	public SplinePath m_path;
 	public float m_speed;
 	public Collider trigCollider;
+	int m_inside;
 
 	// Use this for initialization
 	void Start () 
@@ -43,12 +44,14 @@ public class MoveAlongPath : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other)
 	{
+		m_inside++;
 		iTween.Pause(gameObject);
 		iTween.PunchRotation(gameObject, new Vector3(5.0f, 0, 0), 0.6f);
 	}
 	
 	void OnTriggerExit(Collider other)
 	{
-		iTween.Resume(gameObject);
+		if (--m_inside == 0)
+			iTween.Resume(gameObject);
 	}
 }

@@ -57,9 +57,9 @@ public class TornadoLogic : MonoBehaviour
 	void Finish() {
 		transform.position += Vector3.up * 1;
 		for (int i = 0; i < particleSystems.Length; i++) {
-			particleSystems[i].emissionRate -= orgEmissionRates[i] / finishDuration;
-			whistle.volume--;
+			particleSystems[i].emissionRate -= orgEmissionRates[i] / finishDuration * Time.deltaTime;
 		}
+		whistle.volume -= Time.deltaTime / finishDuration;
 		// Becomes true finishDuration seconds after expiry. GameManager is told before the object
 		// is destroyed.
 		if(finishTimer < Time.time) 

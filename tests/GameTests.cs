@@ -226,6 +226,14 @@ public class GameTests
 			Assert.Equal(6, game.tornadoCount);
 			Assert.Null(GameObject.Find("BonusText"));
 			Assert.Null(GameObject.Find("FloatingText(Clone)"));
+			// A second bonus text while the first still grows gets the full size and its own 2 seconds.
+			game.m_hud.BonusText("ONE", Color.red);
+			play.Run("wait 0.1");
+			game.m_hud.BonusText("TWO", Color.red);
+			play.Run("wait 1.95");
+			UILabel bonus = Play.Get<UILabel>("BonusText");
+			Assert.Equal("TWO", bonus.text);
+			Assert.Equal(Vector3.one, bonus.transform.localScale);
 		}
 	}
 

@@ -253,6 +253,8 @@ public class WorldTests
 			line.SetColors(Color.red, Color.green, Color.blue);
 			Assert.Equal(Color.Lerp(Color.red, Color.green, 2 / 3f), mesh.colors[2]);
 			Assert.Equal(Color.blue, mesh.colors[7]);
+			line.SetColors(2, new[] { Color.black, Color.white });
+			Assert.Equal(new[] { Color.red, Color.Lerp(Color.red, Color.green, 2 / 3f), Color.black, Color.white }, mesh.colors.Where((c, i) => i % 2 == 1));
 			line.SetPosition(1, new Vector3(10, 0, 5));
 			Assert.Equal(new Vector3(10, 0, 5), (mesh.vertices[2] + mesh.vertices[3]) * 0.5f);
 			Assert.Same(mat, line.GetMaterial());
