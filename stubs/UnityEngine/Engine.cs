@@ -236,7 +236,7 @@ namespace UnityEngine
 				foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray()) {
 					if (b.awoken && b.enabled)
 						Send(b, "OnDisable", null);
-					coroutines.RemoveAll(c => c.owner == b);
+					b.StopAllCoroutines();
 				}
 			foreach (Transform child in go.transform)
 				if (child.gameObject.activeSelf)
@@ -280,7 +280,7 @@ namespace UnityEngine
 				Send(b, "OnDestroy", null);
 			}
 			if (b != null)
-				coroutines.RemoveAll(co => co.owner == b);
+				b.StopAllCoroutines();
 			c.destroyed = true;
 		}
 
