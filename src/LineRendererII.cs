@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 
 
 /// <summary>
@@ -87,7 +86,7 @@ public class LineRendererII : MonoBehaviour {
 		UpdateMesh();
 	}
 	
-	private void SetPoint(int index, Vector3 position, [Optional, DefaultParameterValue(Space.World)]Space space)
+	private void SetPoint(int index, Vector3 position, Space space = Space.World)
 	{
 		// THIS IS FOR LOCAL SPACE ONLY
 		if (space == Space.Self)
@@ -105,7 +104,7 @@ public class LineRendererII : MonoBehaviour {
 		}
 	}
 	
-	private void SetPoint(int index, Vector3 position, Color color, float width, Vector2[] uv,  [Optional, DefaultParameterValue(Space.World)]Space space)
+	private void SetPoint(int index, Vector3 position, Color color, float width, Vector2[] uv,  Space space = Space.World)
 	{
 		// THIS IS FOR LOCAL SPACE ONLY
 		if (space == Space.Self)
@@ -126,7 +125,7 @@ public class LineRendererII : MonoBehaviour {
 		}
 	}
 	
-	private void SetPoints(int startIndex, Vector3[] positions, [Optional, DefaultParameterValue(Space.World)]Space space)
+	private void SetPoints(int startIndex, Vector3[] positions, Space space = Space.World)
 	{		
 		int index = startIndex;
 		
@@ -137,7 +136,7 @@ public class LineRendererII : MonoBehaviour {
 		}
 	}
     
-	public void SetPosition(int index, Vector3 pos, [Optional, DefaultParameterValue(Space.World)] Space space)
+	public void SetPosition(int index, Vector3 pos, Space space = Space.World)
 	{
 		// Adding points changes the vertex count, so the whole mesh is rebuilt; otherwise only the
 		// vertices move.
@@ -162,7 +161,7 @@ public class LineRendererII : MonoBehaviour {
 		}
 	} 
 
-	public void SetPositions(int startIndex, Vector3[] positions, [Optional, DefaultParameterValue(Space.World)] Space space)
+	public void SetPositions(int startIndex, Vector3[] positions, Space space = Space.World)
 	{
 		// if it's beyond the pointCount then we need to reform the mesh
 		bool doUpdate = startIndex + positions.Length > m_pointCount;
