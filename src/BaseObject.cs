@@ -129,10 +129,10 @@ public class BaseObject : MonoBehaviour, ITwisterVunerable
 
 		GameManager.Singleton.AddScore (this.smashedScore, this.gameObject);
 
-		if ((bool)m_dustPoof) {
+		if (m_dustPoof) {
 			Instantiate (m_dustPoof, hit.point, Quaternion.identity);
 		}
-		if ((bool)m_rubblePrefab) {
+		if (m_rubblePrefab) {
 			//And the rubble debris
 			GameObject rubble = (GameObject)Instantiate (m_rubblePrefab, hit.point, Quaternion.identity);
 			//Offset it a little by a random rotation

@@ -13,7 +13,7 @@ public class Car : BaseObject
 		base.EnablePhysics ();
 		
 		MoveAlongPath m = GetComponent<MoveAlongPath> ();
-		if ((bool)m) {
+		if (m) {
 			//Stop the move tween
 			Destroy (m);
 			iTween.Stop (this.gameObject);

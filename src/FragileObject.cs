@@ -32,7 +32,7 @@ public class FragileObject : MonoBehaviour, ITwisterVunerable
 
 	protected void BreakUp ()
 	{
-		if ((bool)m_objectToSpawn) {
+		if (m_objectToSpawn) {
 			Instantiate (m_objectToSpawn, transform.position, transform.rotation);
 		}
 		// The broken prefab is spawned before the Destroy call, at the same position and rotation.
