@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 12: the intro, play, tornadoes, props, score, the end of a game and a restart.</summary>
+/// <summary>The intro, play, tornadoes, props, score, the end of a game and a restart.</summary>
 public class GameTests
 {
 	static TitlesManager Titles { get { return Play.Get<TitlesManager>("-Titles"); } }

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 13 to 16: the mute and fidelity checkboxes, the advert button and the page's API.</summary>
+/// <summary>The mute and fidelity checkboxes, the advert button and the page's API.</summary>
 public class SettingsAndPageTests
 {
 	[Fact]
